@@ -1,0 +1,28 @@
+using System;
+
+namespace SimpleSolver
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            Console.ForegroundColor = ConsoleColor.DarkGreen;
+
+            //Do the generation of the 3SAT .
+
+           SAT.Geenerate3SAT();
+
+            // Try to solve the linear system.
+
+           SAT.SolveLinear();
+
+            // Try to solve the quadratic system.
+
+           SAT.SolveQuadratic();
+
+            // Wait for a key press.
+
+            Console.ReadKey();
+        }
+    }
+}
