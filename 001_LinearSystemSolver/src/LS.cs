@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Media;
 
@@ -7,6 +8,7 @@ namespace LinearSystemSolver
 {
     public class LS
     {
+        private static readonly string Share = @"C:\Devs\Output\SAT";
         private static int NumbVariables;
         private static int NumbEquations;
         public static double[][] LinearSystem = new double[1][];
@@ -62,9 +64,8 @@ namespace LinearSystemSolver
             // Constant Column
             for (int i = 0; i < NumbEquations; i++)
             {
-                // With IsHLS false the constant comes from b, which Generate sized to m and left
-                // all zero, so the generated system is still homogeneous unless b is filled in
-                // between.
+                // With IsHLS false the constant comes from b, which LoadFile filled from LS.txt;
+                // without that file b stays all zero and the system is homogeneous.
                 if (!IsHLS)
                     LinearSystem[i][NumbVariables] = b[i];
                 else
@@ -72,8 +73,18 @@ namespace LinearSystemSolver
             }
         }
 
+        // Load the constants of the equations, one a line.
         public static void LoadFile()
         {
+            string filePath = Path.Combine(Share, "LS.txt");
+
+            if (!File.Exists(filePath))
+                return;
+
+            string[] lines = File.ReadAllLines(filePath);
+
+            for (int i = 0; i < lines.Length && i < NumbEquations; i++)
+                b[i] = double.Parse(lines[i]);
         }
 
         /**********************************************************/
@@ -161,15 +172,9 @@ namespace LinearSystemSolver
         {
             // Swap
             // This transposed system is not created for x vectors so we add an empty column
-            if (!(NumbVariables >= NumbEquations))
-            {
-                // Swapping the counts only when equations outnumber variables makes NumbEquations
-                // the smaller of the two. A 3 by 5 matrix keeps 3 and 5 and yields 3 rows of 5
-                // entries, read as LinearSystem[k][j].
-                int temp = NumbEquations;
-                NumbEquations = NumbVariables;
-                NumbVariables = temp;
-            }
+            int temp = NumbEquations;
+            NumbEquations = NumbVariables;
+            NumbVariables = temp;
             double[][] LTranspose = new double[NumbEquations][];
             for (int j = 0; j < NumbEquations; j++)
             {
@@ -293,8 +298,8 @@ namespace LinearSystemSolver
 
         private static void HandleLine(int i, int j, double a)
         {
-            // The multiplier is taken from column i, not from the pivot column colIndex.
-            double sj = LinearSystem[j][i];
+            // The multiplier is taken from the pivot column of step i.
+            double sj = LinearSystem[j][colIndexList[i]];
             double b = sj / a;
             // Starting at column i skips columns to its left, which are already zero below the
             // pivot row. The loop goes up to NumbVariables inclusive so the constant column is
@@ -389,14 +394,17 @@ namespace LinearSystemSolver
 
         /// <summary>
         /// Column i of BackLinearSystem is in the span of the Base columns exactly when Base x =
-        /// that column is consistent.
+        /// that column is consistent. The pivot columns that BuildnewBase reads are kept.
         /// </summary>
         public static bool VectorisInSubspace(int i)
         {
+            IList<int> baseColumns = colIndexList;
             b = CopyVector(BackLinearSystem, i);
             LinearSystem = CopyMatrix(Base);
             GaussElimination();
-            return LSHasSolution();
+            bool isInSubspace = LSHasSolution();
+            colIndexList = baseColumns;
+            return isInSubspace;
         }
 
         public static IDictionary<int, Dictionary<int, double>> Solutions = new Dictionary<int, Dictionary<int, double>>();
@@ -409,12 +417,13 @@ namespace LinearSystemSolver
             // Gauss Jordan Elimination Algorithm ( Processed from right to left )
             for (int i = rank - 1; i >= 0; i--)
             {
-                double pivot = LinearSystem[i][i];
+                int p = colIndexList[i];
+                double pivot = LinearSystem[i][p];
                 for (int r = 0; r < i; r++)
                 {
-                    double a2 = LinearSystem[r][i];
+                    double a2 = LinearSystem[r][p];
                     if (a2 != 0)
-                        for (int c = i; c < NumbVariables; c++)
+                        for (int c = p; c < NumbVariables; c++)
                             LinearSystem[r][c] = LinearSystem[r][c] - ((a2 / pivot) * LinearSystem[i][c]);
                 }
             }
@@ -424,9 +433,9 @@ namespace LinearSystemSolver
             {
                 // Every index below NumbVariables must be a key of ReverseMapping, or the lookup
                 // throws.
-                a = ReverseMapping[i];
+                a = ReverseMapping[colIndexList[i]];
                 Solutions.Add(a, new Dictionary<int, double>());
-                for (int j = i + 1; j < NumbVariables; j++)
+                for (int j = colIndexList[i] + 1; j < NumbVariables; j++)
                 {
                     num = LinearSystem[i][j];
                     if (num == 0)
@@ -440,11 +449,11 @@ namespace LinearSystemSolver
         // Unordered Matrix
         private static int FindPivotIndex(int startIndex, int pivot, ref int colIndex)
         {
-            // Searching starts at row startIndex and column pivot. The first nonzero found in row
-            // order is taken, not the largest, so no partial pivoting is done against rounding.
-            for (int i = startIndex; i < NumbEquations; i++)
+            // Searching starts at row startIndex and column pivot. The first nonzero found, column
+            // by column, is taken, not the largest, so no partial pivoting is done against rounding.
+            for (int j = pivot; j < NumbVariables; j++)
             {
-                for (int j = pivot; j < NumbVariables; j++)
+                for (int i = startIndex; i < NumbEquations; i++)
                 {
                     double temp = LinearSystem[i][j];
                     if (temp != 0)
