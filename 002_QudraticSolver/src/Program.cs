@@ -14,6 +14,7 @@ namespace QudraticSolver
             Console.WriteLine("Enter the number of equations");
             int numEquations = int.Parse(Console.ReadLine());
             QuadraticSystem.Generate(numVariables, numEquations);
+            QuadraticSystem.SolveQuadraticSystem();
             Console.ReadKey();
         }
     }

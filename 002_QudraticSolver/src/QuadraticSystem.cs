@@ -84,6 +84,7 @@ namespace QudraticSolver
             // are 0,1,2,3,4,5.
             for(int i=0;i<Vars;i+=2)
             {
+                allSameSubSpace = true;
                 BuildSubSpace(i);
                 for (int j = 0; j < Vars; j += 2)
                 {
@@ -110,8 +111,6 @@ namespace QudraticSolver
                         break;
                     }
                 }
-                // allSameSubSpace is never reset inside the loop, so once any check fails every
-                // later base counts as failing too.
                 if (allSameSubSpace) HasSubSpace = true;
 
             }

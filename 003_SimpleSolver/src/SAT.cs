@@ -273,8 +273,9 @@ namespace SimpleSolver
          }
  
          /// <summary>
-         /// Each 1-in-3 clause (x,y,z) gives the linear row x − y − z = 0 plus a quadratic term in
-         /// y and z. The first literal is looked up without Math.Abs.
+         /// Each 1-in-3 clause (x,y,z) gives the linear row x − y − z = 0 over the mapped columns
+         /// plus a quadratic term in the SAT numbers of y and z. The first literal is looked up
+         /// without Math.Abs.
          /// </summary>
          private static void From1In3SATtoRealSystem()
         {
@@ -285,14 +286,14 @@ namespace SimpleSolver
                 int x = system[0];
                 int y = Math.Abs(system[1]);
                 int z = Math.Abs(system[2]);
+
+                QuadraticSystem.Add(y,z);
                 
                 x = LS.mapping[x];
                 y = LS.mapping[y];
                 z = LS.mapping[z];
 
                 QuadraticSystem.linear.Add( new Dictionary<int, double>(){ {x,1},{y,-1},{z,-1} });
-
-                QuadraticSystem.Add(y,z);
             }
 
             QuadraticSystem.Generate(LS.mapping.Count);
