@@ -111,8 +111,8 @@ namespace LinearSystemSolver
         }
 
         /// <summary>
-        /// Builds a matrix with one column per pivot column recorded by the last elimination, read
-        /// from BackLinearSystem, plus a zero last column. Its first column is then overwritten
+        /// Builds a matrix with one column per pivot column recorded by the last elimination (a
+        /// membership test keeps them), read from BackLinearSystem, plus a zero last column. Its first column is then overwritten
         /// with column i of BackLinearSystem.
         /// </summary>
         public static void BuildnewBase(int i)
