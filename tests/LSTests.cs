@@ -32,25 +32,25 @@ namespace SolverTests
             Assert.True(LS.LSHasSolution());
         }
 
-        // x2 = 1, x1 = 1, x1 + x2 = last: the first pivot is not on the diagonal.
+        // x2 = 1, x0 = 1, x0 + x2 = last: the first pivot is in row 1, the second in column 2.
         [Theory]
         [InlineData(2, true)]
         [InlineData(5, false)]
         public void EliminationFindsPivotsOffTheDiagonal(double last, bool hasSolution)
         {
-            LS.Generate(2, 3);
-            LS.LinearSystem = new[] { new double[] { 0, 1, 1 }, new double[] { 1, 0, 1 }, new double[] { 1, 1, last } };
+            LS.Generate(3, 3);
+            LS.LinearSystem = new[] { new double[] { 0, 0, 1, 1 }, new double[] { 1, 0, 0, 1 }, new double[] { 1, 0, 1, last } };
             LS.GaussElimination();
             Assert.Equal(hasSolution, LS.LSHasSolution());
         }
 
-        // x0 + x1 + x2 = 0, x2 = 0: the second pivot is in column 2.
+        // 2 x0 + x1 + x2 = 0, x2 = 0: the second pivot is in column 2, and x0 = -0.5 x1.
         [Fact]
         public void SolveKeysEachRowByItsPivotColumn()
         {
             LS.CopySystem(new List<Dictionary<int, double>>
             {
-                new Dictionary<int, double> { { 0, 1 }, { 1, 1 }, { 2, 1 } },
+                new Dictionary<int, double> { { 0, 2 }, { 1, 1 }, { 2, 1 } },
                 new Dictionary<int, double> { { 2, 1 } },
             });
             LS.ReverseMapping = new Dictionary<int, int> { { 0, 0 }, { 1, 1 }, { 2, 2 } };
@@ -58,6 +58,7 @@ namespace SolverTests
             LS.Solve();
             Assert.Equal(new[] { 0, 2 }, LS.Solutions.Keys.OrderBy(key => key));
             Assert.All(LS.Solutions.Values.SelectMany(row => row.Values), value => Assert.True(double.IsFinite(value)));
+            Assert.Equal(new Dictionary<int, double> { { 1, -0.5 } }, LS.Solutions[0]);
         }
 
         [Fact]

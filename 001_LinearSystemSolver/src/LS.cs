@@ -437,7 +437,8 @@ namespace LinearSystemSolver
                 Solutions.Add(a, new Dictionary<int, double>());
                 for (int j = colIndexList[i] + 1; j < NumbVariables; j++)
                 {
-                    num = LinearSystem[i][j];
+                    // Row i reads pivot * x_a + sum(c_j * x_j) = 0, so x_a = sum(-c_j / pivot * x_j).
+                    num = -LinearSystem[i][j] / LinearSystem[i][colIndexList[i]];
                     if (num == 0)
                         continue;
                     var2 = ReverseMapping[j];
