@@ -22,7 +22,7 @@ namespace SolverTests
             // So many clauses over 3 variables hold an all-negative one; without one
             // GenerateNew3SAT waits for a key.
             Console.SetIn(new StringReader("100\n3\n"));
-            SAT.Geenerate3SAT();
+            SAT.Generate3SAT();
 
             int[][] sat3 = scratch.Clauses("SAT3.txt");
             Assert.Equal(sat3.Length, QuadraticSystem.Values.Count);

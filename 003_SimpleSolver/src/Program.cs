@@ -10,7 +10,7 @@ namespace SimpleSolver
 
             //Do the generation of the 3SAT .
 
-           SAT.Geenerate3SAT();
+           SAT.Generate3SAT();
 
             // Try to solve the linear system.
 

@@ -192,7 +192,7 @@ namespace SimpleSolver
         /// clause. Nonnumeric input makes int.Parse throw, and a variables count below 1 makes
         /// rand.Next throw.
         /// </summary>
-        public static void Geenerate3SAT()
+        public static void Generate3SAT()
         {
             system.Clear();
             
