@@ -39,11 +39,11 @@ namespace SimpleSolver
 
              foreach (string line in lines)
              {
-                 List<string> sizes = line.Split(' ').ToList();
+                 List<string> numbers = line.Split(' ').ToList();
 
                  List<int> current = new List<int>();
 
-                 foreach (string number in sizes)
+                 foreach (string number in numbers)
                  {
                      // Parse the literal.
 
@@ -161,11 +161,11 @@ namespace SimpleSolver
 
             LS.mapping.Clear();
             
-            foreach(var system in system2)
+            foreach(var clause in system2)
             {   
-                int x = Math.Abs(system[0]);
-                int y = Math.Abs(system[1]);
-                int z = Math.Abs(system[2]);
+                int x = Math.Abs(clause[0]);
+                int y = Math.Abs(clause[1]);
+                int z = Math.Abs(clause[2]);
 
                 if(!LS.mapping.ContainsKey(x)){
                     LS.mapping[x] = nextValue;
@@ -281,11 +281,11 @@ namespace SimpleSolver
         {
             mapVariables();
 
-            foreach(var system in system2)
+            foreach(var clause in system2)
             {
-                int x = system[0];
-                int y = Math.Abs(system[1]);
-                int z = Math.Abs(system[2]);
+                int x = clause[0];
+                int y = Math.Abs(clause[1]);
+                int z = Math.Abs(clause[2]);
 
                 QuadraticSystem.Add(y,z);
                 
