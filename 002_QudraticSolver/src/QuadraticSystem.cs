@@ -231,7 +231,7 @@ namespace QudraticSolver
             // Two rows per equation, first factor then second, which is what the 2 * NumbEquations
             // array size below relies on.
             FromQuadraticToLinear();
-           double[][] d = FromLinearToLinear();
+           FromLinearToMatrix();
 
         }
 
@@ -247,7 +247,7 @@ namespace QudraticSolver
 
 
 
-        public static double[][] FromLinearToLinear()
+        public static double[][] FromLinearToMatrix()
         {
            double[][] d = new double[2 * NumbEquations][];
            
