@@ -50,7 +50,7 @@ namespace LinearSystemSolver
                     int rdn = rand.Next(0, 5);
                     if (rdn != 0)
                     {
-                        double val = (double)rand.Next(0, 100);
+                        double val = rand.Next(0, 100);
                         LinearSystem[i][j] = val;
                     }
                     else 
@@ -300,21 +300,19 @@ namespace LinearSystemSolver
         {
             // The multiplier is taken from the pivot column of step i.
             double sj = LinearSystem[j][colIndexList[i]];
-            double b = sj / a;
+            double multiplier = sj / a;
             // Starting at column i skips columns to its left, which are already zero below the
             // pivot row. The loop goes up to NumbVariables inclusive so the constant column is
             // updated too.
             for (int k = i; k <= NumbVariables; k++)
             {
-                Update(i, j, k, b);
+                Update(i, j, k, multiplier);
             }
         }
 
-        private static void Update(int i, int j, int k, double b)
+        private static void Update(int i, int j, int k, double multiplier)
         {
-            double a = 0;
-            a = LinearSystem[i][k] * b; 
-            LinearSystem[j][k] = LinearSystem[j][k] - a;
+            LinearSystem[j][k] = LinearSystem[j][k] - LinearSystem[i][k] * multiplier;
         }
 
         // When we cannot count the number of unkowns, solution is simply the rank ( d )
